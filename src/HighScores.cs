@@ -16,7 +16,7 @@ public class HighScores : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(scoreController.currentState == ScoreController.MenuState.HighScores)
+		if(scoreController.currentState == ScoreController.State.View)
 		{
 			UpdateHighScores();
 			// UpdateHighScores makes the same exit check again while the board is showing.

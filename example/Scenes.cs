@@ -227,7 +227,7 @@ public static class Scenes
         Box(o, 1.5f, 2, 1.5f, true);
         if (defib)
         {
-            device.rotateBone = Make("Bone", o, 0, 1, 0);
+            device.rotateBone = Make("Bone", o);
             Make("Movement", device.rotateBone);
         }
         return device;

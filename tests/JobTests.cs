@@ -186,6 +186,8 @@ public class JobTests : GameTest
         WalkTo(() => Nearest().transform.position, () => Nearest().transform.Find("Icon(Clone)"));
         Patient patient = Nearest();
         int tackled = player.patientsTackled;
+        Run("press Mouse2");
+        Assert.True(player.tackleCooldown < 0);
         Run("press Mouse1");
         Assert.Equal("Fetal", patient.animation.playing);
         Assert.True(player.patientsTackled > tackled);

@@ -207,7 +207,7 @@ public static class Scenes
         o.AddComponent<Room>();
         Box(o, 6, 3, 5, true);
         Make("Ceiling Light", o, 0, 2, 0).AddComponent<Light>();
-        GameObject computer = Make("Computer", o, 2, 1, 0);
+        GameObject computer = Make("Computer", Make("Desk", o, 2, 0, 0), 0, 1, 0);
         computer.AddComponent<ComputerLight>().computerLight = computer.AddComponent<Light>();
         Make("DefibSpawn", o, 0, 0, 1.5f);
         return o;

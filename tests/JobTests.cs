@@ -126,11 +126,12 @@ public class JobTests : GameTest
         Assert.NotEmpty(All<Room>());
         Assert.Contains(All<ElectricDevice>(), d => d.defib);
         Assert.Equal(player.transform.position.z - 2.81f * (player.health / 200 + 0.5f), view.transform.position.z, 0.2f);
-        Run("release W", "wait 10");
+        Run("release W", "hold D", "wait 0.7", "release D", "wait 10");
         Assert.Equal(10 - player.health / 10, view.tunnelVisionScript.intensity, 0.3f);
         Assert.Equal(player.health / 50, view.darkeningScript.intensity, 0.1f);
         Run("wait 12");
         Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.True(player.alive && player.health < 0);
     }
 
     [Fact]
@@ -278,7 +279,7 @@ public class JobTests : GameTest
         ToHospital();
         Room room = All<Room>().First(r => r.transform.position.x > 0);
         Light ceiling = room.transform.Find("Ceiling Light").GetComponent<Light>();
-        Light computer = room.transform.Find("Computer").GetComponent<Light>();
+        Light computer = room.transform.Find("Desk").Find("Computer").GetComponent<Light>();
         Assert.False(ceiling.enabled || computer.enabled);
         WalkTo(room.transform.position);
         Assert.True(ceiling.enabled && computer.enabled);

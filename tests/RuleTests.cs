@@ -106,9 +106,11 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void ADoctorsBoostLastsThreeSeconds()
+    public void DoctorsComeEveryTwoToThreeSecondsAndTheirBoostLastsThree()
     {
-        Run("seed 2");
+        Run("wait 6");
+        Assert.Equal(2 * All<TrafficSpawner>().Length, All<Doctor>().Length);
+        Run("seed 4");
         ToHospital();
         Character player = Player;
         Transform traffic = All<TrafficSpawner>().First().transform;
@@ -168,5 +170,24 @@ public class RuleTests : GameTest
         Run("wait 0.3");
         Assert.True(cart.rigidbody.useGravity);
         Until(() => Application.loadedLevelName == "MainMenu", 0.3f);
+    }
+
+    [Fact]
+    public void TheDeleterTrailsThePlayerAndRemovesAllButAmbulances()
+    {
+        ToHospital();
+        Run("hold W");
+        Until(() => Player.transform.position.z > 15);
+        Run("release W", "wait 0.05");
+        float furthest = Player.transform.position.z;
+        Run("hold S", "wait 0.2", "release S");
+        Transform deleter = GameObject.Find("NPC Deleter").transform;
+        Assert.Equal(furthest - 10, deleter.position.z, 0.01f);
+        NPCSpawner spawner = Find<NPCSpawner>("NPC Spawner");
+        GameObject cart = (GameObject)Object.Instantiate(spawner.cart, new Vector3(5, 0, deleter.position.z + 2), spawner.transform.rotation);
+        GameObject ambulance = (GameObject)Object.Instantiate(spawner.ambulance, new Vector3(-5, 0, deleter.position.z + 4), spawner.transform.rotation);
+        Run("wait 0.6");
+        Assert.False(cart);
+        Assert.True(ambulance && ambulance.transform.position.z < deleter.position.z);
     }
 }

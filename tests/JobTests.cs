@@ -297,6 +297,9 @@ public class JobTests : GameTest
         Assert.True(Player.ghost);
         Assert.Equal("Ghost", body.material.name);
         Assert.False(body.castShadows || body.receiveShadows);
+        Run("hold Fire2", "wait 55");
+        Assert.Empty(Player.speedBoosts);
+        Assert.DoesNotContain(All<Doctor>(), d => d.animation.playing == "Fetal");
     }
 
     [Fact]

@@ -35,8 +35,8 @@ public static class Game
         string[] words = line.Trim().Split(' ', 2);
         string argument = words.Length > 1 ? words[1].Trim() : "";
         string[] pair = argument.Split(' ');
-        bool isName = Enum.TryParse(argument, out KeyCode key) && !char.IsDigit(argument[0]) || buttons.Contains(argument);
-        GameObject target = GameObject.Find(argument);
+        bool isName = Enum.TryParse(argument, out KeyCode _) && !char.IsDigit(argument[0]) || buttons.Contains(argument);
+        GameObject target = words[0] is "hover" or "click" or "inspect" ? GameObject.Find(argument) : null;
         switch (words[0])
         {
             case var comment when comment == "" || comment.StartsWith('#'):

@@ -10,7 +10,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         /// <summary>The first enabled camera on an object tagged "MainCamera".</summary>
-        public static Camera main => Engine.objects.Where(o => o.Live && o.tag == "MainCamera")
+        public static Camera main => Engine.Objects.Where(o => o.tag == "MainCamera")
             .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c && c.enabled);
     }
 

@@ -141,21 +141,21 @@ namespace UnityEngine
 
         static void Physics()
         {
-            foreach (Rigidbody body in objects.Where(o => o.Live).SelectMany(o => o.components.OfType<Rigidbody>()).ToList())
+            foreach (Rigidbody body in Objects.SelectMany(o => o.components.OfType<Rigidbody>()).ToList())
             {
                 if (body.isKinematic) continue;
                 if (body.useGravity) body.velocity += Vector3.up * (-9.81f * Time.deltaTime);
                 body.transform.position += body.velocity * Time.deltaTime;
             }
-            var boxes = objects.Where(o => o.Live).SelectMany(o => o.components.OfType<BoxCollider>())
-                .Select(c => (collider: c, center: c.transform.TransformPoint(c.center), half: HalfSize(c))).ToList();
+            var boxes = Objects.SelectMany(o => o.components.OfType<BoxCollider>())
+                .Select(c => (collider: c, body: c.GetComponent<Rigidbody>() != null, center: c.transform.TransformPoint(c.center), half: HalfSize(c))).ToList();
             var touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
                     var (a, b) = (boxes[i], boxes[j]);
                     if (a.collider.owner == b.collider.owner) continue;
-                    if (!a.collider.GetComponent<Rigidbody>() && !b.collider.GetComponent<Rigidbody>()) continue;
+                    if (!a.body && !b.body) continue;
                     Vector3 d = a.center - b.center, h = a.half + b.half;
                     if (Math.Abs(d.x) < h.x && Math.Abs(d.y) < h.y && Math.Abs(d.z) < h.z) touching.Add((a.collider, b.collider));
                 }

@@ -71,7 +71,7 @@ namespace UnityEngine
         public Light light => GetComponent<Light>();
         public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
-        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.Live && o.name == name);
+        public static GameObject Find(string name) => Engine.Objects.FirstOrDefault(o => o.name == name);
     }
 
     public class Component : Object

@@ -59,6 +59,14 @@ public abstract class GameTest
         Run("release W", "release S", "release D", "release A");
     }
 
+    /// <summary>Walks to the nearest such person until its prompt icon shows, and returns it.</summary>
+    protected static T WalkIntoReach<T>(Func<T, bool> which) where T : Component
+    {
+        T Nearest() => All<T>().Where(which).OrderBy(p => Vector3.Distance(p.transform.position, Player.transform.position)).First();
+        WalkTo(() => Nearest().transform.position, () => Nearest().transform.Find("Icon(Clone)"));
+        return Nearest();
+    }
+
     protected static void WalkTo(Vector3 point) => WalkTo(() => point, () => Vector3.Distance(Player.transform.position, point) < 0.3f);
 
     protected static string[] ScoreFile() => File.ReadAllLines("scores/scores.txt");

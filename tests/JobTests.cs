@@ -183,9 +183,7 @@ public class JobTests : GameTest
         Assert.Equal(20, player.voltageCharged);
         Assert.Equal(0.2f, player.electrocutionTimerTarget);
         Assert.Contains(All<Patient>(), p => p.guard && p.animation.playing == "Fetal");
-        Patient Nearest() => All<Patient>().Where(p => !p.guard).OrderBy(p => Vector3.Distance(p.transform.position, player.transform.position)).First();
-        WalkTo(() => Nearest().transform.position, () => Nearest().transform.Find("Icon(Clone)"));
-        Patient patient = Nearest();
+        Patient patient = WalkIntoReach<Patient>(p => !p.guard);
         int tackled = player.patientsTackled;
         Run("press Mouse2");
         Assert.True(player.tackleCooldown < 0);

@@ -115,10 +115,8 @@ public class RuleTests : GameTest
         Character player = Player;
         Transform traffic = All<TrafficSpawner>().First().transform;
         WalkTo(new Vector3(0, 0, traffic.position.z));
-        Doctor Nearest() => All<Doctor>().OrderBy(d => Vector3.Distance(d.transform.position, player.transform.position)).First();
         Until(() => All<Doctor>().Any(), 3);
-        WalkTo(() => Nearest().transform.position, () => Nearest().transform.Find("Icon(Clone)"));
-        Doctor doctor = Nearest();
+        Doctor doctor = WalkIntoReach<Doctor>(d => true);
         Run("press Mouse1");
         Assert.Equal("Fetal", doctor.animation.playing);
         Assert.Equal(12, player.speed);

@@ -110,7 +110,8 @@ public static class Game
 
     static void Inspect(GameObject o)
     {
-        Console.WriteLine($"{o.name}: position {o.transform.position}, rotation {o.transform.rotation}, active {o.activeInHierarchy}");
+        Console.WriteLine($"{o.name}: position {o.transform.position}, rotation {o.transform.rotation}, scale {o.transform.localScale}, active {o.activeInHierarchy}, "
+            + $"{Engine.Objects.Count(other => other.name == o.name)} active of that name");
         foreach (Component c in o.GetComponents<Component>().Skip(1))
             Console.WriteLine($"  {c.GetType().Name}: " + string.Join(", ", c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
                 .Select(f => f.Name + " " + Show(f.GetValue(c)))));

@@ -1,5 +1,5 @@
 // The host's part: builds the MainMenu and Hospital scenes in code when Application.LoadLevel asks
-// for them, with the objects, components and references the scripts read (../shared/scenes.md).
+// for them, laid out as read off the scripts: the objects, components and references each script looks up.
 // Art and sound are blank placeholders; every rule stays in the scripts of src/.
 using System.Collections.Generic;
 using System.Linq;
@@ -196,7 +196,7 @@ public static class Scenes
         GameObject o = Prefab(Make(name));
         GameObject spotlight = Make("Spotlight", o, 0, 3, 0);
         spotlight.AddComponent<Light>();
-        spotlight.AddComponent<LightEffect>();
+        spotlight.AddComponent<LightEffect>().alternate = LightEffect.LightEffectEnum.On;
         Make("PowerboxSpawn", o, 2, 0, 0);
         return o;
     }
@@ -222,7 +222,7 @@ public static class Scenes
         device.defib = defib;
         device.lightComponent = Make("Lamp", o, 0, 2, 0);
         device.lightComponent.AddComponent<Light>();
-        device.lightComponent.AddComponent<LightEffect>();
+        device.lightComponent.AddComponent<LightEffect>().alternate = LightEffect.LightEffectEnum.On;
         o.AddComponent<AudioSource>().clip = new AudioClip { name = "Zap" };
         Box(o, 1.5f, 2, 1.5f, true);
         if (defib)

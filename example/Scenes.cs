@@ -194,9 +194,7 @@ public static class Scenes
     static GameObject Corridor(string name)
     {
         GameObject o = Prefab(Make(name));
-        GameObject spotlight = Make("Spotlight", o, 0, 3, 0);
-        spotlight.AddComponent<Light>();
-        spotlight.AddComponent<LightEffect>().alternate = LightEffect.LightEffectEnum.On;
+        RestingLight(Make("Spotlight", o, 0, 3, 0));
         Make("PowerboxSpawn", o, 2, 0, 0);
         return o;
     }
@@ -220,9 +218,7 @@ public static class Scenes
         device.power = 100;
         device.iconPrefab = icon;
         device.defib = defib;
-        device.lightComponent = Make("Lamp", o, 0, 2, 0);
-        device.lightComponent.AddComponent<Light>();
-        device.lightComponent.AddComponent<LightEffect>().alternate = LightEffect.LightEffectEnum.On;
+        device.lightComponent = RestingLight(Make("Lamp", o, 0, 2, 0));
         o.AddComponent<AudioSource>().clip = new AudioClip { name = "Zap" };
         Box(o, 1.5f, 2, 1.5f, true);
         if (defib)
@@ -231,6 +227,14 @@ public static class Scenes
             Make("Movement", device.rotateBone);
         }
         return device;
+    }
+
+    /// <summary>A light whose LightEffect rests on once its timer runs out, and after a charge's flicker.</summary>
+    static GameObject RestingLight(GameObject o)
+    {
+        o.AddComponent<Light>();
+        o.AddComponent<LightEffect>().alternate = LightEffect.LightEffectEnum.On;
+        return o;
     }
 
     static GameObject Patient(string name, GameObject icon, bool guard)
@@ -294,12 +298,11 @@ public static class Scenes
 
     static TextMesh Text(string name, GameObject parent) => Make(name, parent).AddComponent<TextMesh>();
 
-    static BoxCollider Box(GameObject o, float x, float y, float z, bool trigger)
+    static void Box(GameObject o, float x, float y, float z, bool trigger)
     {
         BoxCollider box = o.AddComponent<BoxCollider>();
         box.size = new Vector3(x, y, z);
         box.isTrigger = trigger;
-        return box;
     }
 
     static GameObject Prefab(GameObject o)

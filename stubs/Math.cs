@@ -140,13 +140,9 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random random = new System.Random();
-        static int currentSeed;
 
-        public static int seed
-        {
-            get => currentSeed;
-            set { currentSeed = value; random = new System.Random(value); }
-        }
+        /// <summary>Only set: a new seed restarts the sequence.</summary>
+        public static int seed { set => random = new System.Random(value); }
 
         public static float value => (float)random.NextDouble();
 

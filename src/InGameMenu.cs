@@ -32,7 +32,7 @@ public class InGameMenu : MonoBehaviour {
             foreach (ParticleSystem p in titleParticles)
             {
                 // With timeScale at 0 the particles would freeze, so they are stepped by hand.
-                p.Simulate(0.1f);
+                p.Simulate(0.1f, true, false);
             }
         }
 	}

@@ -93,8 +93,8 @@ public class ShockPaddle : MonoBehaviour {
         // When paused or frozen, the particles are stepped by hand so they keep moving.
         if ( Time.timeScale < 0.5f)
         {
-            particles1.Simulate(0.1f);
-            particles2.Simulate(0.1f);
+            particles1.Simulate(0.1f, true, false);
+            particles2.Simulate(0.1f, true, false);
         }
         if ( shocking )
         {

@@ -62,7 +62,8 @@ namespace UnityEngine
         /// <summary>Seconds stepped by Simulate.</summary>
         public float time;
 
-        public void Simulate(float t) => time += t;
+        /// <summary>Steps the particles t seconds on; by default from a restart, as in Unity.</summary>
+        public void Simulate(float t, bool withChildren = true, bool restart = true) => time = (restart ? 0 : time) + t;
     }
 
     public enum WrapMode { Loop }

@@ -256,9 +256,10 @@ public class JobTests : GameTest
         Assert.True(menu.mainCamera.GetComponent<BlurEffect>().enabled);
         Assert.True(menu.borderCamera.enabled && menu.titleCamera.enabled);
         Assert.False(menu.character.GetComponent<AudioListener>().enabled);
-        float stepped = menu.titleParticles[0].time;
+        ParticleSystem sparks = Find<ShockPaddle>("Shock Paddle").particles1;
+        float stepped = menu.titleParticles[0].time, sparked = sparks.time;
         Run("wait 0.1");
-        Assert.True(menu.titleParticles[0].time > stepped);
+        Assert.True(menu.titleParticles[0].time > stepped && sparks.time > sparked);
         Run("press Escape");
         Assert.Equal(1, Time.timeScale);
         Assert.False(GameObject.Find("Resume"));

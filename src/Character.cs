@@ -216,13 +216,15 @@ public class Character : MonoBehaviour
 						if (footstep == Footstep.Vinyl && footPlaying != 1)
 						{
 							model.audio.Stop();
-							model.audio.PlayOneShot(vinylSound);
+							model.audio.clip = vinylSound;
+							model.audio.Play();
 							footPlaying = 1;
 						}
 						else if (footstep == Footstep.Carpet && footPlaying != 2)
 						{
 							model.audio.Stop();
-							model.audio.PlayOneShot(carpetSound);
+							model.audio.clip = carpetSound;
+							model.audio.Play();
 							footPlaying = 2;
 						}
 

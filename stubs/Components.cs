@@ -31,6 +31,7 @@ namespace UnityEngine
         public bool loop;
         public bool isPlaying;
 
+        public void Play() => isPlaying = true;
         public void PlayOneShot(AudioClip clip) => isPlaying = true;
         public void Stop() => isPlaying = false;
     }

@@ -43,7 +43,7 @@ public class RoomController : MonoBehaviour
 	void Start()
 	{
 		lastCorridor = new Corridor();
-		lastCorridor.corridor = (GameObject)Instantiate(blankCorridors[Random.Range(0, blankCorridors.Length - 1)], Vector3.zero, Quaternion.identity);
+		lastCorridor.corridor = (GameObject)Instantiate(blankCorridors[Random.Range(0, blankCorridors.Length)], Vector3.zero, Quaternion.identity);
 
 		firstCorridor = lastCorridor;
 

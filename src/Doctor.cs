@@ -78,7 +78,7 @@ public class Doctor : MonoBehaviour {
 	
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.gameObject.name.Contains("Ambulance"))FallOver();
+		if(other.gameObject.name.Contains("Ambulance") && alive)FallOver();
 	}
 	
 	void FallOver()

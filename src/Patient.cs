@@ -154,11 +154,12 @@ public class Patient : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Ambulances are matched by name, and both the trigger and the collision can call FallOver.
+	/// Ambulances are matched by name; the trigger or the collision, whichever comes first while
+	/// alive, calls FallOver.
 	/// </summary>
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.gameObject.name.Contains("Ambulance"))FallOver();
+		if(other.gameObject.name.Contains("Ambulance") && alive)FallOver();
 	}
 	
 	void OnCollisionEnter(Collision collision)
@@ -167,7 +168,7 @@ public class Patient : MonoBehaviour {
 		{
 			FallOver();
 		}
-		if(collision.collider.gameObject.name.Contains("Ambulance"))FallOver ();
+		if(collision.collider.gameObject.name.Contains("Ambulance") && alive)FallOver ();
 	}
 	
 	void FallOver(){

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Menu option that shocks the paddle and loads sceneName, after a one-second delay or almost at
-/// once for MainMenu.
+/// Menu option that shocks the paddle and loads sceneName one second later; for MainMenu the scene
+/// stays frozen for that second.
 /// </summary>
 public class LoadSceneButton : MonoBehaviour {
     public string sceneName;
@@ -16,8 +16,8 @@ public class LoadSceneButton : MonoBehaviour {
 
             if (sceneName == "MainMenu")
             {
-                // Near-zero time scale freezes play while Invoke's scaled delay still passes in
-                // one frame.
+                // Near-zero time scale freezes play; Invoke's delay is scaled by the same amount,
+                // so it still lasts about one real second.
                 Time.timeScale = 0.00001f;
                 Invoke("Load", 0.00001f);
             }

@@ -29,22 +29,22 @@ public class ShockPaddle : MonoBehaviour {
         lights = new List<Light>();
         paddles = new List<Paddle>();
 
-        // Each child's child named "Paddle" is tracked; every grandchild's grandchild is taken as
-        // a light.
-        foreach ( Transform transform in this.transform)
+        // Each child's child named "Paddle" is tracked; every child of a grandchild is taken as a
+        // light.
+        foreach ( Transform child in transform)
         {
             Paddle paddle = new Paddle();
-            foreach ( Transform t2 in transform)
+            foreach ( Transform subChild in child)
             {
-                if ( t2.name == "Paddle")
+                if ( subChild.name == "Paddle")
                 {
-                    paddle.paddle = t2.gameObject;
+                    paddle.paddle = subChild.gameObject;
                     paddles.Add(paddle);
-                    paddle.originalPosition = t2.gameObject.transform.position;
+                    paddle.originalPosition = subChild.gameObject.transform.position;
                 }
-                foreach (Transform t3 in t2)
+                foreach (Transform subSubChild in subChild)
                 {
-                    lights.Add(t3.GetComponent<Light>());
+                    lights.Add(subSubChild.GetComponent<Light>());
                 }
                 
             }

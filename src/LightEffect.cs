@@ -83,9 +83,9 @@ public class LightEffect : MonoBehaviour
 		}
 	}
 
-	public void SetType(LightEffectEnum enumerator, float time, LightEffectEnum _alternate)
+	public void SetType(LightEffectEnum effect, float time, LightEffectEnum _alternate)
 	{
-		lightEffect = enumerator;
+		lightEffect = effect;
 		timer = time;
 		alternate = _alternate;
 	}

@@ -218,15 +218,15 @@ public class RoomController : MonoBehaviour
 	/// Every live segment must have a "Spotlight" child with a LightEffect. Otherwise Find or
 	/// GetComponent returns null and this throws.
 	/// </summary>
-	public void StartEffect(LightEffect.LightEffectEnum enumerator, float time, LightEffect.LightEffectEnum _alternate)
+	public void StartEffect(LightEffect.LightEffectEnum effect, float time, LightEffect.LightEffectEnum _alternate)
 	{
 		var currentCorridor = firstCorridor;
-		currentCorridor.corridor.transform.Find("Spotlight").gameObject.GetComponent<LightEffect>().SetType(enumerator, time, _alternate);
+		currentCorridor.corridor.transform.Find("Spotlight").gameObject.GetComponent<LightEffect>().SetType(effect, time, _alternate);
 
 		while (currentCorridor.nextCorridor != null)
 		{
 			currentCorridor = currentCorridor.nextCorridor;
-			currentCorridor.corridor.transform.Find("Spotlight").gameObject.GetComponent<LightEffect>().SetType(enumerator, time, _alternate);
+			currentCorridor.corridor.transform.Find("Spotlight").gameObject.GetComponent<LightEffect>().SetType(effect, time, _alternate);
 		}
 	}
 }

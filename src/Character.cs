@@ -352,7 +352,7 @@ public class Character : MonoBehaviour
 					{
 						// The decal is placed on the floor: y is zeroed, then raised 0.1 so it
 						// sits just above.
-						GameObject scorcher = (GameObject)Instantiate(scorchDecal, Vector3.Scale(transform.position, new Vector3(1, 0, 1)) + (Vector3.up * 0.1f), model.transform.rotation);
+						Instantiate(scorchDecal, Vector3.Scale(transform.position, new Vector3(1, 0, 1)) + (Vector3.up * 0.1f), model.transform.rotation);
 						scorchMark = true;
 					}
 
